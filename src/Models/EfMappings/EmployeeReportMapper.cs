@@ -25,6 +25,11 @@ namespace TelerikAggregate.Models.EfMappings
             Property(x => x.Hours)
                 .HasColumnName("Hours")
                 .IsRequired();
+
+            // Each report must point to an existing service; services keep no collection of their
+            // reports.
+            HasRequired(x => x.Service).WithMany().HasForeignKey(x => x.ServiceId);
+            HasRequired(x => x.Contract).WithMany().HasForeignKey(x => x.ContractId);
         }
     }
 }
