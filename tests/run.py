@@ -58,6 +58,12 @@ def grid_filters_before_counting():
     assert grid(filter='ReportId~ne~2', page=1, size=1)[:2] == ([1], 2)
 
 
+@test(needs_database=True)
+def failing_action_answers_the_error_view():
+    status, body = request('Home/ReportGrid', {'orderBy': 'Bogus-asc'})
+    assert status == 500 and 'an error occurred while processing your request' in body, (status, body[:300])
+
+
 def start_site(folder):
     subprocess.run(['dotnet', 'build', os.path.join(ROOT, 'src'), '-nologo', '-v', 'q'], check=True)
     site = os.path.join(folder, 'site')
