@@ -33,6 +33,13 @@ def grid(**form):
     return [row['ReportId'] for row in result['data']], result['total'], result['data']
 
 
+@test()
+def page_holds_the_grid_and_its_data_address():
+    for path in ('', 'Home/Index'):
+        status, body = request(path)
+        assert status == 200 and '<table id="grid">' in body and "'/Home/ReportGrid'" in body, (path, status, body[:300])
+
+
 @test(needs_database=True)
 def grid_answers_all_rows_with_their_contract_and_service():
     ids, total, rows = grid()
