@@ -91,11 +91,12 @@ def start_site(folder):
                                     env=dict(os.environ, SITE=site, PORT='18080'))
     for _ in range(120):
         try:
-            urllib.request.urlopen(URL + 'nothing-here', timeout=120)
-        except urllib.error.HTTPError:
-            return site_process
+            # nginx answers 502 until fastcgi-mono-server4 is up; the site answers 404.
+            if request('nothing-here')[0] == 404:
+                return site_process
         except OSError:
-            time.sleep(1)
+            pass
+        time.sleep(1)
     raise RuntimeError('the site did not start')
 
 
