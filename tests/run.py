@@ -53,7 +53,7 @@ def grid_answers_all_rows_with_their_contract_and_service():
 def grid_sorts_and_pages():
     assert grid(page=1, size=2, orderBy='Hours-desc')[:2] == ([2, 3], 3)
     assert grid(page=2, size=2, orderBy='Hours-desc')[:2] == ([1], 3)
-    assert grid(orderBy='Created-asc')[0] == [1, 2, 3]
+    assert grid(orderBy='Comment-asc')[0] == [2, 1, 3]
     # A page asked for without orderBy is sorted by the first column.
     assert grid(page=2, size=2)[:2] == ([3], 3)
 
