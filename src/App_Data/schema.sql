@@ -19,7 +19,6 @@ CREATE TABLE intranet_report_employees (
     ServiceId INTEGER NOT NULL REFERENCES intranet_report_services (ServiceId)
 );
 
--- ReportContractMapper names the contract's key ServiceId and the service's key ContractId here.
 CREATE TABLE intranet_report_service_contract (
     ServiceId INTEGER NOT NULL,
     ContractId INTEGER NOT NULL,

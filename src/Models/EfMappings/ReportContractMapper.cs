@@ -22,8 +22,8 @@ namespace TelerikAggregate.Models.EfMappings
             HasMany(x => x.Services).WithMany(x => x.Contracts)
                 .Map(m =>
                          {
-                             m.MapLeftKey("ServiceId");
-                             m.MapRightKey("ContractId");
+                             m.MapLeftKey("ContractId");
+                             m.MapRightKey("ServiceId");
 
                              m.ToTable("intranet_report_service_contract");
                          });
