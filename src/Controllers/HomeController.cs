@@ -11,6 +11,8 @@ namespace TelerikAggregate.Controllers
 {
     public class HomeController : Controller
     {
+        private TelerikDbContext model;
+
         /// <summary>
         /// Only renders the page. The grid loads its rows through ReportGrid.
         /// </summary>
@@ -22,7 +24,7 @@ namespace TelerikAggregate.Controllers
         [GridAction]
         public ActionResult ReportGrid()
         {
-            var model = new TelerikDbContext();
+            model = new TelerikDbContext();
             // The query is not run here. The grid applies its paging, sorting and filtering to it
             // first, so they are done in SQL.
             var query = model.EmployeeReports
@@ -40,6 +42,18 @@ namespace TelerikAggregate.Controllers
                                  });
 
             return View(new GridModel{Data = query});
+        }
+
+        /// <summary>
+        /// Disposes ReportGrid's context once the grid's rows have been written.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && model != null)
+            {
+                model.Dispose();
+            }
+            base.Dispose(disposing);
         }
 
         private void InsertSomeTesingData()
