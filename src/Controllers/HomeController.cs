@@ -11,7 +11,7 @@ namespace TelerikAggregate.Controllers
 {
     public class HomeController : Controller
     {
-        private TelerikDbContext model;
+        private TelerikDbContext db;
 
         /// <summary>
         /// Only renders the page. The grid loads its rows through ReportGrid.
@@ -24,10 +24,10 @@ namespace TelerikAggregate.Controllers
         [GridAction]
         public ActionResult ReportGrid()
         {
-            model = new TelerikDbContext();
+            db = new TelerikDbContext();
             // The query is not run here. The grid applies its paging, sorting and filtering to it
             // first, so they are done in SQL.
-            var query = model.EmployeeReports
+            var query = db.EmployeeReports
                 .AsQueryable()
                 .Include(i => i.Service)
                 .Include(i => i.Contract)
@@ -49,14 +49,14 @@ namespace TelerikAggregate.Controllers
         /// </summary>
         protected override void Dispose(bool disposing)
         {
-            if (disposing && model != null)
+            if (disposing && db != null)
             {
-                model.Dispose();
+                db.Dispose();
             }
             base.Dispose(disposing);
         }
 
-        private void InsertSomeTesingData()
+        private void InsertSomeTestingData()
         {
             using(var db = new TelerikDbContext())
             {
