@@ -28,7 +28,6 @@ namespace TelerikAggregate.Controllers
             // The query is not run here. The grid applies its paging, sorting and filtering to it
             // first, so they are done in SQL.
             var query = db.EmployeeReports
-                .AsQueryable()
                 .Include(i => i.Service)
                 .Include(i => i.Contract)
                 .Select(o => new ReportGridVM
